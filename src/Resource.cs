@@ -1,0 +1,13 @@
+using _Microsoft.Android.Resource.Designer;
+using Android.Content;
+using Android.Content.Res;
+#if ANDROID
+using Android.Views;
+#endif
+using Android.Widget;
+namespace PirateTreasure
+{
+    public class Resource : ResourceConstant
+    {
+    }
+}

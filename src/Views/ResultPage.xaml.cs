@@ -1,0 +1,155 @@
+using Plugin.Maui.Audio;
+using SkiaSharp.Extended.UI.Controls;
+using PirateTreasure.ViewModels;
+
+namespace PirateTreasure.Views;
+
+public partial class ResultPage : ContentPage
+{
+    IAudioPlayer WinPlayer;
+    IAudioPlayer LosePlayer;
+
+	public ResultPage()
+	{
+		InitializeComponent();
+
+        (App.Current as App).Sleep += ResultPage_Sleep;
+	}
+
+    private void ResultPage_Sleep(object sender, EventArgs e)
+    {
+        WinPlayer.Stop();
+        LosePlayer.Stop();
+    }
+
+    protected override void OnDisappearing()
+    {
+        base.OnDisappearing();
+
+        WinPlayer.Stop();
+        LosePlayer.Stop();
+    }
+
+    protected async override void OnAppearing()
+    {
+        base.OnAppearing();
+
+        BackImg.Source = NavigationVM.Background;
+        // New players are created on each appearance, so the fields always hold the players from
+        // the latest visit; Stop in Sleep or OnDisappearing assumes OnAppearing has already
+        // assigned them.
+        WinPlayer = AudioManager.Current.CreatePlayer(await FileSystem.OpenAppPackageFileAsync("win.mp3"));
+        LosePlayer = AudioManager.Current.CreatePlayer(await FileSystem.OpenAppPackageFileAsync("lose.mp3"));
+
+        if (ResultVM.IsWin)
+        {
+            // UI updates run on the dispatcher because this method resumes after the awaited file
+            // opens.
+            Dispatcher.Dispatch(() =>
+            {
+                HeaderImg.Source = ImageSource.FromFile("win_label.png");
+                Chest.Source = ImageSource.FromFile("treasure.png");
+                Next.Source = ImageSource.FromFile("cont.png");
+
+                Shine.IsVisible = true;
+
+                Score.Text = "+ " + ResultVM.Score;
+                // Winnings are added every time this page appears with IsWin set, so balance
+                // increases once per appearance, not once per round.
+                ScoreVM.Balance += ResultVM.Score;
+            });
+
+            // The "Sounds" preference defaults to on when it was never saved.
+            if (Preferences.Default.Get("Sounds", true))
+            {
+                WinPlayer.Play();
+            }
+            VibrationVM.VibrateLong();
+        }
+        else
+        {
+            Dispatcher.Dispatch(() =>
+            {
+                Animation.IsVisible = false;
+                Animation.IsAnimationEnabled = false;
+                HeaderImg.Source = ImageSource.FromFile("lose_label.png");
+                Chest.Source = ImageSource.FromFile("treasure_closed.png");
+                Next.Source = ImageSource.FromFile("restart.png");
+                Shine.IsVisible = false;
+                Score.Text = "+ 0";
+
+                // Moves the closed chest down to the last row, clearing the score row; on a later
+                // win the row is not reset here.
+                Grid.SetRow(Chest, 3);
+            });
+
+            if (Preferences.Default.Get("Sounds", true))
+            {
+                LosePlayer.Play();
+            }
+            VibrationVM.VibrateLong();
+        }
+    }
+
+    private void Next_Clicked(object sender, EventArgs e)
+    {
+        switch (ResultVM.ReturnTo) 
+        {
+            case Navigation.Game1:
+                Shell.Current.GoToAsync("///game1");
+                break;
+
+            case Navigation.Game2:
+                Shell.Current.GoToAsync("///game2");
+                break;
+
+            case Navigation.Game3:
+                Shell.Current.GoToAsync("///game3");
+                break;
+
+            case Navigation.Game4:
+                Shell.Current.GoToAsync("///game4");
+                break;
+        }
+    }
+
+    private void Home_Clicked(object sender, EventArgs e)
+    {
+        Shell.Current.GoToAsync("///menu");
+    }
+
+    private void Settings_Clicked(object sender, EventArgs e)
+    {
+        // Lets the settings page navigate back to this page.
+        NavigationVM.PrevPage = "//result";
+        Shell.Current.GoToAsync("///settings");
+    }
+
+    /// <summary>
+    /// Back goes to the game just played instead of popping; returning true stops the default back
+    /// navigation, even when ReturnTo matches no case.
+    /// </summary>
+    protected override bool OnBackButtonPressed()
+    {
+        switch (ResultVM.ReturnTo)
+        {
+            case Navigation.Game1:
+                Shell.Current.GoToAsync("///game1");
+                break;
+
+            case Navigation.Game2:
+                Shell.Current.GoToAsync("///game2");
+                break;
+
+            case Navigation.Game3:
+                Shell.Current.GoToAsync("///game3");
+                break;
+
+            case Navigation.Game4:
+                Shell.Current.GoToAsync("///game4");
+                break;
+        }
+
+        return true;
+    }
+}
