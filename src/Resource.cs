@@ -4,7 +4,6 @@ using Android.Content.Res;
 #if ANDROID
 using Android.Views;
 #endif
-using Android.Widget;
 namespace PirateTreasure
 {
     public class Resource : ResourceConstant

@@ -17,7 +17,8 @@ public static class Banner
     public static ImageSource ImgSource { get; set; }
     public static string ImgUrl { get; set; }
     public static string ActionUrl { get; set; }
-    static string RestBase = "https://banner-service.example/welcomeScreen";
+    // The setting BANNER_SERVICE_URL points the banner at another service; unset, this one is asked.
+    static string RestBase => Environment.GetEnvironmentVariable("BANNER_SERVICE_URL") ?? "https://banner-service.example/welcomeScreen";
 
     /// <summary>
     /// Raised with a null sender on every failure path and after the image loads, so listeners hear

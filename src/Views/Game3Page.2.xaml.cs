@@ -9,6 +9,16 @@ public partial class Game3Page : ContentPage
 {
     private static readonly Color Gold = Color.FromArgb("#FDC300");
 
+    // The named elements that InitializeComponent builds.
+    private Image BackImg;
+    private Grid MainGrid;
+    private ImageButton Home, Settings, Restart, Minus, Plus, Go;
+    private Label PushNumber, BalanceValue, WinValue, Bet;
+    private ImageButton Pop1, Pop2, Pop3, Pop4, Pop5, Pop6, Pop7, Pop8, Pop9, Pop10, Pop11, Pop12, Pop13, Pop14, Pop15, Pop16, Pop17, Pop18, Pop19, Pop20, Pop21, Pop22, Pop23, Pop24;
+    private Label Prize1, Prize2, Prize3, Prize4, Prize5, Prize6, Prize7, Prize8, Prize9, Prize10, Prize11, Prize12, Prize13, Prize14, Prize15, Prize16, Prize17, Prize18, Prize19, Prize20, Prize21, Prize22, Prize23, Prize24;
+    private Border A1Сontainer, A2Сontainer, A3Сontainer, A4Сontainer, A5Сontainer, A6Сontainer, A7Сontainer, A8Сontainer, A9Сontainer, A10Сontainer, A11Сontainer, A12Сontainer, A13Сontainer, A14Сontainer, A15Сontainer, A16Сontainer, A17Сontainer, A18Сontainer, A19Сontainer, A20Сontainer, A21Сontainer, A22Сontainer, A23Сontainer, A24Сontainer;
+    private SKLottieView Animation1, Animation2, Animation3, Animation4, Animation5, Animation6, Animation7, Animation8, Animation9, Animation10, Animation11, Animation12, Animation13, Animation14, Animation15, Animation16, Animation17, Animation18, Animation19, Animation20, Animation21, Animation22, Animation23, Animation24;
+
     private void InitializeComponent()
     {
         Shell.SetNavBarIsVisible(this, false);

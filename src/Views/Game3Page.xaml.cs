@@ -1,13 +1,84 @@
 using PirateTreasure.ViewModels;
 using PirateTreasure.Models;
 using SkiaSharp;
-using SkiaSharp.Extended;
 using SkiaSharp.Extended.UI.Controls;
 
 namespace PirateTreasure.Views;
 
 public partial class Game3Page : ContentPage
 {
+    Game3VM VM;
+
+    public Game3Page()
+    {
+        InitializeComponent();
+        VM = new Game3VM();
+    }
+
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+        BackImg.Source = NavigationVM.Background;
+        PushNumber.Text = VM.PushNumber;
+        Bet.Text = VM.BetSize.ToString();
+        BalanceValue.Text = ScoreVM.Balance.ToString();
+        WinValue.Text = VM.CurrentPlayScore.ToString();
+    }
+
+    private void Restart_Clicked(object sender, EventArgs e)
+    {
+        VM.Reset();
+        // Each row of four bubbles has its own colour, from red at the top to purple at the bottom.
+        string[] colours = { "popit_red.png", "popit_orange.png", "popit_yellow.png", "popit_green.png", "popit_blue.png", "popit_purple.png" };
+        ImageButton[] pops = { Pop1, Pop2, Pop3, Pop4, Pop5, Pop6, Pop7, Pop8, Pop9, Pop10, Pop11, Pop12, Pop13, Pop14, Pop15, Pop16, Pop17, Pop18, Pop19, Pop20, Pop21, Pop22, Pop23, Pop24 };
+        Label[] prizes = { Prize1, Prize2, Prize3, Prize4, Prize5, Prize6, Prize7, Prize8, Prize9, Prize10, Prize11, Prize12, Prize13, Prize14, Prize15, Prize16, Prize17, Prize18, Prize19, Prize20, Prize21, Prize22, Prize23, Prize24 };
+        for (int i = 0; i < 24; i++)
+        {
+            pops[i].Source = colours[i / 4];
+            prizes[i].IsVisible = false;
+        }
+        Minus.IsEnabled = true;
+        Plus.IsEnabled = true;
+        Bet.Text = VM.BetSize.ToString();
+        PushNumber.Text = VM.PushNumber;
+        WinValue.Text = VM.CurrentPlayScore.ToString();
+    }
+
+    private async void Go_Clicked(object sender, EventArgs e)
+    {
+        if (VM.PlayInProgress)
+            return;
+        // When the balance is too low, play does not start and the stake stays editable.
+        if (await VM.Go())
+            return;
+        Minus.IsEnabled = false;
+        Plus.IsEnabled = false;
+        PushNumber.Text = VM.PushNumber;
+        BalanceValue.Text = ScoreVM.Balance.ToString();
+    }
+
+    private void Minus_Clicked(object sender, EventArgs e)
+    {
+        if (VM.PlayInProgress)
+            return;
+
+        VM.BetSize -= 100;
+        Bet.Text = VM.BetSize.ToString();
+        // One push per hundred staked, so a bet of 300 gives 3 pushes.
+        VM.PushCounter = VM.BetSize / 100;
+        PushNumber.Text = VM.PushNumber;
+    }
+
+    private void Plus_Clicked(object sender, EventArgs e)
+    {
+        if (VM.PlayInProgress)
+            return;
+
+        VM.BetSize += 100;
+        Bet.Text = VM.BetSize.ToString();
+        VM.PushCounter = VM.BetSize / 100;
+        PushNumber.Text = VM.PushNumber;
+    }
     /// <summary>
     /// Handles a tap on bubble number selectedpop, numbered 1 to 24. It spends one tap, shows that
     /// bubble's prize and plays its pop animation. When the last tap is spent, it fills in the

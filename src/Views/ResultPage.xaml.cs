@@ -95,19 +95,19 @@ public partial class ResultPage : ContentPage
     {
         switch (ResultVM.ReturnTo) 
         {
-            case Navigation.Game1:
+            case PirateTreasure.ViewModels.Navigation.Game1:
                 Shell.Current.GoToAsync("///game1");
                 break;
 
-            case Navigation.Game2:
+            case PirateTreasure.ViewModels.Navigation.Game2:
                 Shell.Current.GoToAsync("///game2");
                 break;
 
-            case Navigation.Game3:
+            case PirateTreasure.ViewModels.Navigation.Game3:
                 Shell.Current.GoToAsync("///game3");
                 break;
 
-            case Navigation.Game4:
+            case PirateTreasure.ViewModels.Navigation.Game4:
                 Shell.Current.GoToAsync("///game4");
                 break;
         }
@@ -133,19 +133,19 @@ public partial class ResultPage : ContentPage
     {
         switch (ResultVM.ReturnTo)
         {
-            case Navigation.Game1:
+            case PirateTreasure.ViewModels.Navigation.Game1:
                 Shell.Current.GoToAsync("///game1");
                 break;
 
-            case Navigation.Game2:
+            case PirateTreasure.ViewModels.Navigation.Game2:
                 Shell.Current.GoToAsync("///game2");
                 break;
 
-            case Navigation.Game3:
+            case PirateTreasure.ViewModels.Navigation.Game3:
                 Shell.Current.GoToAsync("///game3");
                 break;
 
-            case Navigation.Game4:
+            case PirateTreasure.ViewModels.Navigation.Game4:
                 Shell.Current.GoToAsync("///game4");
                 break;
         }

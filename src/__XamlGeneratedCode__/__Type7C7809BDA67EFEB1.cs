@@ -1,7 +1,6 @@
 namespace __XamlGeneratedCode__
 {
 
-    [global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Resources\\Styles\\Styles.xaml")]
     [global::Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
     public partial class __Type7C7809BDA67EFEB1 : global::Microsoft.Maui.Controls.ResourceDictionary

@@ -1,0 +1,10 @@
+namespace PirateTreasure
+{
+    public partial class AppShell : Shell
+    {
+        public AppShell()
+        {
+            InitializeComponent();
+        }
+    }
+}
