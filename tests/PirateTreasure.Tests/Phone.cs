@@ -23,9 +23,10 @@ static class Phone
         Handset.WidthPixels = 1080;
         Handset.HeightPixels = 2400;
         Handset.Density = 2.75f;
-        if (stored.Length > 0)
-            File.WriteAllText(Path.Combine(Handset.DataFolder, "preferences.json"),
-                JsonSerializer.Serialize(stored.ToDictionary(s => s.Key, s => Convert.ToString(s.Value))));
+        var values = new Dictionary<string, string>();
+        foreach (var (key, value) in stored)
+            values[key] = Convert.ToString(value);
+        File.WriteAllText(Path.Combine(Handset.DataFolder, "preferences.json"), JsonSerializer.Serialize(values));
         Restart(banner);
     }
 
@@ -56,15 +57,15 @@ static class Phone
         WaitFor(game + "Page");
     }
 
-    public static string Page => PhoneApp.Page?.GetType().Name;
+    public static string Shown => PhoneApp.Page?.GetType().Name;
 
-    public static void WaitFor(string page, int milliseconds = 10000) => WaitUntil(() => Page == page, milliseconds);
+    public static void WaitFor(string page, int milliseconds = 10000) => WaitUntil(() => Shown == page, milliseconds);
 
     public static void WaitUntil(Func<bool> condition, int milliseconds = 10000)
     {
         for (var waited = 0; !condition(); waited += 50)
         {
-            Assert.True(waited < milliseconds, $"waited {milliseconds} ms on {Page}:\n{PhoneApp.Show()}");
+            Assert.True(waited < milliseconds, $"waited {milliseconds} ms on {Shown}:\n{PhoneApp.Show()}");
             PhoneApp.Wait(50);
         }
     }

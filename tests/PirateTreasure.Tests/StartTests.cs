@@ -20,7 +20,7 @@ public class StartTests
         var mark = Mark;
         Start($"http://127.0.0.1:{((IPEndPoint)silent.LocalEndpoint).Port}/welcomeScreen");
 
-        Assert.Equal("BannerPage", Phone.Page);
+        Assert.Equal("BannerPage", Shown);
         Assert.Contains("animation loading.json playing", PhoneApp.Show());
         Assert.Contains("licence: key refused, the app runs unlicensed", EventsSince(mark));
         Assert.Equal(392, Screen.WidthDP);
