@@ -71,9 +71,9 @@ namespace Android.Content.Res
 
 namespace Android.Content.PM
 {
-    public enum LaunchMode { Multiple, SingleTop, SingleTask, SingleInstance }
+    public enum LaunchMode { SingleTop = 1 }
 
-    public enum ScreenOrientation { Unspecified, Portrait, Landscape, SensorPortrait }
+    public enum ScreenOrientation { SensorPortrait = 7 }
 
     [Flags]
     public enum ConfigChanges { ScreenSize = 1, UiMode = 2, ScreenLayout = 4, SmallestScreenSize = 8, Density = 16 }
@@ -83,7 +83,7 @@ namespace Android.OS
 {
     public class Bundle { }
 
-    public enum BuildVersionCodes { Q = 29, R = 30, S = 31, Tiramisu = 33, UpsideDownCake = 34 }
+    public enum BuildVersionCodes { R = 30 }
 
     public static class Build
     {
@@ -144,9 +144,9 @@ namespace Android.Util
 namespace Android.Views
 {
     [Flags]
-    public enum WindowManagerFlags { KeepScreenOn = 0x80, Fullscreen = 0x400 }
+    public enum WindowManagerFlags { KeepScreenOn = 0x80 }
 
-    public enum WindowInsetsControllerBehavior { Default = 1, ShowTransientBarsBySwipe = 2 }
+    public enum WindowInsetsControllerBehavior { ShowTransientBarsBySwipe = 2 }
 
     public class View { }
 
@@ -175,9 +175,8 @@ namespace AndroidX.Core.View
     {
         public static class Type
         {
-            public static int StatusBars() => 1;
-            public static int NavigationBars() => 2;
-            public static int SystemBars() => StatusBars() | NavigationBars();
+            /// <summary>The status bar and the navigation bar.</summary>
+            public static int SystemBars() => 3;
         }
     }
 

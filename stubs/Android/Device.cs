@@ -172,8 +172,6 @@ public sealed class Looper : SynchronizationContext
 
     public override void Post(SendOrPostCallback d, object state) => Enqueue(() => d(state));
 
-    public override void Send(SendOrPostCallback d, object state) => Run(() => d(state));
-
     public override SynchronizationContext CreateCopy() => this;
 
     void Loop()

@@ -38,7 +38,7 @@ public class SfSwitch : View
     {
         var view = (SfSwitch)bindable;
         view.ChangeVisualState();
-        view.StateChanged?.Invoke(view, new SwitchStateChangedEventArgs { OldValue = (bool?)oldValue, NewValue = (bool?)newValue });
+        view.StateChanged?.Invoke(view, new SwitchStateChangedEventArgs { NewValue = (bool?)newValue });
     }
 
     protected override void ChangeVisualState()
@@ -50,7 +50,6 @@ public class SfSwitch : View
 
 public class SwitchStateChangedEventArgs : EventArgs
 {
-    public bool? OldValue { get; init; }
     public bool? NewValue { get; init; }
 }
 

@@ -34,7 +34,7 @@ public class Game1Tests
         Assert.Equal(2900, Stored("Balance", 0));
         Assert.Equal("gem_blue.png", Source("Gem1"));
         Assert.Null(Source("Gem5"));
-        WaitUntil(() => Source("Gem5") == "gem_yellow.png", 2000);
+        WaitUntil(() => Source("Gem5") == "gem_yellow.png");
         PhoneApp.Tap("Gem2");
         Assert.Equal(2900, Stored("Balance", 0));
     }
@@ -46,22 +46,11 @@ public class Game1Tests
         PhoneApp.Tap("Plus");
         Lay(B, B, N, Y, Y, N, N, N, N);
         PhoneApp.Tap("Gem3");
-        WaitUntil(() => PhoneApp.Find<Image>("ResultLine").IsVisible, 2000);
+        WaitUntil(() => PhoneApp.Find<Image>("ResultLine").IsVisible);
         Assert.Equal("result_line_horizontal.png", Source("ResultLine"));
-        WaitFor("ResultPage", 3000);
+        WaitFor("ResultPage");
         Assert.Equal("+ 400", Text("Score"));
         Assert.Equal(1, Stored("MenuState", 0));
-    }
-
-    [Fact]
-    public void AYellowLine_OpensTheResultPageAsALoss()
-    {
-        Open("Game1");
-        Lay(B, N, N, N, Y, N, N, Y, N);
-        PhoneApp.Tap("Gem3");
-        WaitFor("ResultPage", 3000);
-        Assert.Equal("+ 0", Text("Score"));
-        Assert.Equal("lose_label.png", Source("HeaderImg"));
     }
 
     [Fact]
@@ -70,7 +59,7 @@ public class Game1Tests
         Open("Game1");
         Lay(B, Y, B, B, Y, Y, Y, B, N);
         PhoneApp.Tap("Gem9");
-        WaitFor("ResultPage", 3000);
+        WaitFor("ResultPage");
         Assert.Equal(3100, Stored("Balance", 0));
         Assert.Equal("+ 0", Text("Score"));
     }
@@ -81,13 +70,13 @@ public class Game1Tests
         Open("Game1");
         Lay(N, Y, B, N, Y, N, N, N, N);
         PhoneApp.Tap("Gem6");
-        WaitFor("ResultPage", 3000);
+        WaitFor("ResultPage");
         Assert.Equal("+ 0", Text("Score"));
 
         Open("Game1");
         Lay(B, N, N, Y, Y, N, N, N, N);
         PhoneApp.Tap("Gem2");
-        WaitUntil(() => Source("Gem3") == "gem_yellow.png", 2000);
+        WaitUntil(() => Source("Gem3") == "gem_yellow.png");
         Assert.Null(Source("Gem6"));
     }
 
@@ -131,7 +120,7 @@ public class Game1Tests
         PhoneApp.Tap("Go");
         Assert.False(Enabled("Minus") || Enabled("Plus") || Enabled("Go"));
         PhoneApp.Tap("Gem1");
-        WaitUntil(() => Source("Gem5") != null, 2000);
+        WaitUntil(() => Source("Gem5") != null);
         PhoneApp.Tap("Restart");
         Assert.True(Enabled("Minus") && Enabled("Plus") && Enabled("Go"));
         Assert.Equal("100", Text("Bet"));
@@ -143,7 +132,7 @@ public class Game1Tests
     {
         Open("Game1");
         PhoneApp.Tap("Gem1");
-        WaitUntil(() => Source("Gem5") != null, 2000);
+        WaitUntil(() => Source("Gem5") != null);
         Handset.Sleep();
         Handset.Resume();
         Assert.All(Gems(), Assert.Null);

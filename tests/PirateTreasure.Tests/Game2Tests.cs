@@ -23,10 +23,10 @@ public class Game2Tests
         // While the wheel turns, another tap is ignored.
         PhoneApp.Tap("Wheel");
         Assert.Equal("1", Text("SpinNumber"));
-        WaitUntil(() => Text("WinValue") != "???", 6000);
+        WaitUntil(() => Text("WinValue") != "???");
         PhoneApp.Tap("Wheel");
         Assert.Equal("0", Text("SpinNumber"));
-        WaitFor("ResultPage", 6000);
+        WaitFor("ResultPage");
         Assert.Equal(ResultVM.Score > 0, ResultVM.IsWin);
         Assert.Equal(ResultVM.Score > 0 ? 2 : 1, Stored("MenuState", 0));
         Assert.Equal($"+ {(ResultVM.IsWin ? ResultVM.Score : 0)}", Text("Score"));

@@ -27,7 +27,7 @@ public class Game4Tests
 
         PhoneApp.Tap("Coin3");
         Assert.Equal(2900, Stored("Balance", 0));
-        WaitFor("ResultPage", 3000);
+        WaitFor("ResultPage");
         Assert.Equal((game.Prize2 * 100, game.Prize2 > 0), (ResultVM.Score, ResultVM.IsWin));
     }
 
@@ -51,7 +51,7 @@ public class Game4Tests
         Open("Game4");
         PhoneApp.Tap("Coin1");
         Handset.Sleep();
-        PhoneApp.Wait(1500);
+        PhoneApp.Wait(3000);
         Handset.Resume();
         Assert.Equal("Game4Page", Shown);
 

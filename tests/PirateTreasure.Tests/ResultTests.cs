@@ -16,7 +16,7 @@ public class ResultTests
         Open("Game1", stored);
         (win ? new[] { B, B, N, Y, Y, N, N, N, N } : new[] { B, N, N, N, Y, N, N, Y, N }).CopyTo(ViewModel<Game1VM>().Board, 0);
         PhoneApp.Tap("Gem3");
-        WaitFor("ResultPage", 3000);
+        WaitFor("ResultPage");
     }
 
     [Fact]
