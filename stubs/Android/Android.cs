@@ -180,8 +180,10 @@ namespace AndroidX.Core.View
         }
     }
 
-    public class WindowInsetsControllerCompat(Android.Views.Window window, Android.Views.View view)
+    public class WindowInsetsControllerCompat
     {
+        public WindowInsetsControllerCompat(Android.Views.Window window, Android.Views.View view) { }
+
         public void Hide(int types) =>
             Handset.Report(types == WindowInsetsCompat.Type.SystemBars() ? "system bars hidden" : $"bars hidden: {types}");
 

@@ -34,9 +34,6 @@ public static class PhoneApp
                 case ImageButton imageButton:
                     imageButton.SendClicked();
                     break;
-                case Button button:
-                    button.SendClicked();
-                    break;
                 case View view when view.IsEnabled:
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
                         typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)!
