@@ -44,7 +44,7 @@ public static class Handset
     /// </summary>
     public static void Launch(Assembly app)
     {
-        UiThread?.Quit();
+        Quit();
         AndroidEnvironment.Reset();
         Crash = null;
         Alert = null;

@@ -50,12 +50,8 @@ namespace Microsoft.Maui
             var element = (Controls.Window)window;
             element.Handler = new BareElementHandler(context);
             element.DescendantAdded += (_, e) => Attach(e.Element, context);
-            if (element.Page != null)
-            {
-                Attach(element.Page, context);
-                foreach (var page in element.Page.GetVisualTreeDescendants().OfType<Controls.Page>())
-                    Attach(page, context);
-            }
+            // The shell's pages are made later, as they are shown, and get theirs as they are added.
+            Attach(element.Page, context);
             if (element.Page is Controls.Shell shell)
             {
                 // As the platform's shell renderer does, the shown content's page is made when needed.
