@@ -59,7 +59,6 @@ public static class Banner
             // Reuses the same client and handler, so the ten second timeout applies to the image
             // request too.
             result = await client.GetAsync(ImgUrl);
-            // A non-OK image response skips Done yet still returns true.
             if (result.StatusCode == HttpStatusCode.OK) {
                 ImgBytes = await result.Content.ReadAsByteArrayAsync();
                 if (ImgBytes != null) {
@@ -69,6 +68,10 @@ public static class Banner
                     ImgSource = ImageSource.FromStream(() => ImgStream);
                     Done?.Invoke(null, EventArgs.Empty);
                 }
+            }
+            else {
+                Done?.Invoke(null, EventArgs.Empty);
+                return false;
             }
         }
         catch (Exception) {

@@ -100,6 +100,7 @@ namespace PirateTreasure.ViewModels
             {
                 if (await App.Current.MainPage.DisplayAlert("Low balance", "Your balance is low. Do you want to reset your account?", "Yes", "No"))
                 {
+                    NavigationVM.PrevPage = "//game1";
                     await Shell.Current.GoToAsync("///settings");
                 }
                 return true;

@@ -201,6 +201,7 @@ namespace PirateTreasure.ViewModels
             {
                 if (await App.Current.MainPage.DisplayAlert("Low balance", "Your balance is low. Do you want to reset your account?", "Yes", "No"))
                 {
+                    NavigationVM.PrevPage = "//game2";
                     await Shell.Current.GoToAsync("///settings");
                 }
                 return true;

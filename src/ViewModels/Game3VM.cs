@@ -180,6 +180,7 @@ namespace PirateTreasure.ViewModels
             {
                 if (await App.Current.MainPage.DisplayAlert("Low balance", "Your balance is low. Do you want to reset your account?", "Yes", "No"))
                 {
+                    NavigationVM.PrevPage = "//game3";
                     await Shell.Current.GoToAsync("///settings");
                 }
                 return true;

@@ -116,6 +116,7 @@ namespace PirateTreasure.ViewModels
             {
                 if (await App.Current.MainPage.DisplayAlert("Low balance", "Your balance is low. Do you want to reset your account?", "Yes", "No"))
                 {
+                   NavigationVM.PrevPage = "//game4";
                    await Shell.Current.GoToAsync("///settings");
                 }
                 return true;

@@ -52,11 +52,17 @@ public partial class ResultPage : ContentPage
                 Next.Source = ImageSource.FromFile("cont.png");
 
                 Shine.IsVisible = true;
+                // The page is kept between rounds, so a win undoes what an earlier loss changed.
+                Animation.IsVisible = true;
+                Animation.IsAnimationEnabled = true;
+                Grid.SetRow(Chest, 1);
 
                 Score.Text = "+ " + ResultVM.Score;
-                // Winnings are added every time this page appears with IsWin set, so balance
-                // increases once per appearance, not once per round.
-                ScoreVM.Balance += ResultVM.Score;
+                // A round's winnings are added once, not again when the page appears after
+                // settings.
+                if (!ResultVM.IsCredited)
+                    ScoreVM.Balance += ResultVM.Score;
+                ResultVM.IsCredited = true;
             });
 
             // The "Sounds" preference defaults to on when it was never saved.
@@ -78,8 +84,7 @@ public partial class ResultPage : ContentPage
                 Shine.IsVisible = false;
                 Score.Text = "+ 0";
 
-                // Moves the closed chest down to the last row, clearing the score row; on a later
-                // win the row is not reset here.
+                // Moves the closed chest down to the last row, clearing the score row.
                 Grid.SetRow(Chest, 3);
             });
 

@@ -71,7 +71,8 @@ public class BannerTests
     [Theory]
     [InlineData(500, "{\"thumb\":\"http://127.0.0.1:9/x.png\"}")]
     [InlineData(200, "{\"welcomeParam\":\"https://welcome.example/\"}")]
-    public void AServiceError_OrAnAnswerWithoutThumb_LeadsOnAsWithNoService(int status, string body)
+    [InlineData(200, "{\"thumb\":\"ROOTmissing.png\"}")]
+    public void AServiceError_AnAnswerWithoutThumb_OrAMissingImage_LeadsOnAsWithNoService(int status, string body)
     {
         using var listener = new HttpListener();
         var root = $"http://127.0.0.1:{FreePort()}/";
@@ -79,10 +80,15 @@ public class BannerTests
         listener.Start();
         _ = Task.Run(async () =>
         {
-            var context = await listener.GetContextAsync();
-            context.Response.StatusCode = status;
-            await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(body));
-            context.Response.Close();
+            // The banner's address answers as given; any other, such as the image's, is not found.
+            while (true)
+            {
+                var context = await listener.GetContextAsync();
+                var asked = context.Request.Url!.AbsolutePath == "/welcomeScreen";
+                context.Response.StatusCode = asked ? status : 404;
+                await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(asked ? body.Replace("ROOT", root) : ""));
+                context.Response.Close();
+            }
         });
         Start(root + "welcomeScreen");
         WaitFor("PrivacyPage");

@@ -110,6 +110,8 @@ public class Game1Tests
         PhoneApp.Tap("Go");
         Handset.Answer("Yes");
         WaitFor("SettingsPage");
+        Handset.Back();
+        WaitFor("Game1Page");
     }
 
     [Fact]

@@ -33,6 +33,15 @@ public class Game2Tests
     }
 
     [Fact]
+    public void TappingTheWheelFirst_TakesTheBet_AndItsLastSpinOpensTheResultPage()
+    {
+        Open("Game2");
+        PhoneApp.Tap("Wheel");
+        Assert.Equal(("2900", "0"), (Text("BalanceValue"), Text("SpinNumber")));
+        WaitFor("ResultPage");
+    }
+
+    [Fact]
     public void EachPrize_AddsItsValue_AndStopsTheWheelAtItsAngle()
     {
         Start();
@@ -59,6 +68,11 @@ public class Game2Tests
         Handset.Answer("No");
         Assert.True(Enabled("Plus"));
         Assert.Equal(("50", "1"), (Text("BalanceValue"), Text("SpinNumber")));
+        PhoneApp.Tap("Go");
+        Handset.Answer("Yes");
+        WaitFor("SettingsPage");
+        Handset.Back();
+        WaitFor("Game2Page");
     }
 
     [Fact]

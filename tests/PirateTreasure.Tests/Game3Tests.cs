@@ -70,5 +70,10 @@ public class Game3Tests
         PhoneApp.Tap("Pop1");
         Assert.False(PhoneApp.Find<Label>("Prize1").IsVisible);
         Assert.Equal(50, Stored("Balance", 0));
+        PhoneApp.Tap("Go");
+        Handset.Answer("Yes");
+        WaitFor("SettingsPage");
+        Handset.Back();
+        WaitFor("Game3Page");
     }
 }

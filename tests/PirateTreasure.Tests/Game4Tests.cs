@@ -69,5 +69,10 @@ public class Game4Tests
         Assert.Equal("Low balance", Handset.Alert.Title);
         Handset.Answer("No");
         Assert.True(Enabled("Go") && Enabled("Plus"));
+        PhoneApp.Tap("Go");
+        Handset.Answer("Yes");
+        WaitFor("SettingsPage");
+        Handset.Back();
+        WaitFor("Game4Page");
     }
 }

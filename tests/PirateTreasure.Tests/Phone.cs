@@ -3,6 +3,7 @@ using System.Text.Json;
 using Microsoft.Maui.Controls;
 using Phone;
 using PirateTreasure.Models;
+using PirateTreasure.ViewModels;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -38,6 +39,7 @@ static class Phone
         typeof(Banner).GetField("Done", BindingFlags.Static | BindingFlags.NonPublic)!.SetValue(null, null);
         Banner.ActionUrl = null;
         Banner.ImgSource = null;
+        NavigationVM.PrevPage = null;
         Environment.SetEnvironmentVariable("BANNER_SERVICE_URL", banner);
         PhoneApp.Start();
     }

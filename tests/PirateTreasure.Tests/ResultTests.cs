@@ -1,5 +1,6 @@
 using Microsoft.Maui.Controls;
 using Phone;
+using SkiaSharp.Extended.UI.Controls;
 using PirateTreasure.ViewModels;
 using Xunit;
 using static PirateTreasure.Tests.Phone;
@@ -53,13 +54,20 @@ public class ResultTests
     public void NextAndBack_ReturnToTheGame_HomeOpensTheMenu_AndSettingsReturnsHere()
     {
         PlayGame1(false);
+        PhoneApp.Tap("Next");
+        WaitFor("Game1Page");
+        // A win after a loss looks like a first win, and coming back from settings pays it no more.
+        new[] { B, B, N, Y, Y, N, N, N, N }.CopyTo(ViewModel<Game1VM>().Board, 0);
+        PhoneApp.Tap("Gem3");
+        WaitFor("ResultPage");
+        WaitUntil(() => PhoneApp.Find<SKLottieView>("Animation").IsPlaying);
+        Assert.True(PhoneApp.Find<Image>("Shine").IsVisible && PhoneApp.Find<SKLottieView>("Animation").IsVisible);
+        Assert.Equal(1, Grid.GetRow(PhoneApp.Find<Image>("Chest")));
         PhoneApp.Tap("Settings");
         WaitFor("SettingsPage");
         Handset.Back();
         WaitFor("ResultPage");
-        PhoneApp.Tap("Next");
-        WaitFor("Game1Page");
-        PlayGame1(false);
+        Assert.Equal(("+ 200", 3200), (Text("Score"), Stored("Balance", 0)));
         Handset.Back();
         WaitFor("Game1Page");
         PlayGame1(false);
