@@ -43,6 +43,7 @@ namespace PirateTreasure
         }
         static void TaskSchedulerOnUnobservedTaskException(object sender, System.Threading.Tasks.UnobservedTaskExceptionEventArgs unobservedTaskExceptionEventArgs)
         {
+            Log.Debug("ERROR", unobservedTaskExceptionEventArgs.Exception.ToString());
             new Exception("TaskSchedulerOnUnobservedTaskException", unobservedTaskExceptionEventArgs.Exception);
         }
 

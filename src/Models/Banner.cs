@@ -63,9 +63,9 @@ public static class Banner
                 ImgBytes = await result.Content.ReadAsByteArrayAsync();
                 if (ImgBytes != null) {
                     ImgStream = new MemoryStream(ImgBytes);
-                    // The lambda returns the same stream each time, so every read shares one
-                    // position.
-                    ImgSource = ImageSource.FromStream(() => ImgStream);
+                    // Each load gets its own stream over the bytes, as a load reads its stream to
+                    // the end and disposes it.
+                    ImgSource = ImageSource.FromStream(() => new MemoryStream(ImgBytes));
                     Done?.Invoke(null, EventArgs.Empty);
                 }
             }

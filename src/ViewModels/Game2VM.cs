@@ -86,7 +86,7 @@ namespace PirateTreasure.ViewModels
 
         public void StopSounds()
         {
-            SpinPlayer.Stop();
+            SpinPlayer?.Stop();
         }
 
         private async void InitializeSounds()

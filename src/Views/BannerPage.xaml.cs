@@ -12,7 +12,8 @@ public partial class BannerPage : ContentPage
     {
         if (Banner.ImgSource == null || Banner.ImgSource.IsEmpty)
         {
-            Next();
+            // Done may arrive off the UI thread, so the navigation is dispatched.
+            Dispatcher.Dispatch(Next);
             return;
         }
 

@@ -171,7 +171,8 @@ public partial class Game2Page : ContentPage
 
     private void Wheel_Clicked(object sender, EventArgs e)
     {
-        Spin();
+        // A tap on the wheel starts play as Go does: the balance check first, then the stake locked.
+        Go_Clicked(sender, e);
     }
 
     private void Home_Clicked(object sender, EventArgs e)

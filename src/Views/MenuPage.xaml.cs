@@ -26,18 +26,19 @@ public partial class MenuPage : ContentPage
 	/// </summary>
 	private void MenuPage_Sleep(object sender, EventArgs e)
 	{
-		ThemePlayer.Stop();
+		ThemePlayer?.Stop();
 	}
 
 	/// <summary>
-	/// Opens a new stream and player on every appearance, so ThemePlayer is null until the first
-	/// await finishes; Stop elsewhere relies on that having happened.
+	/// Opens a new stream and player on every appearance, releasing the last one, so ThemePlayer
+	/// is null until the first await finishes.
 	/// </summary>
 	protected override async void OnAppearing()
 	{
 		base.OnAppearing();
 		var audioManager = AudioManager.Current;
 		var stream = await FileSystem.OpenAppPackageFileAsync("pirates.mp3");
+		ThemePlayer?.Dispose();
 		ThemePlayer = audioManager.CreatePlayer(stream);
 		// Sound defaults to on when the "Sounds" preference has never been saved.
 		if (Preferences.Default.Get<bool>("Sounds", true))
@@ -50,7 +51,7 @@ public partial class MenuPage : ContentPage
 	protected override void OnDisappearing()
 	{
 		base.OnDisappearing();
-		ThemePlayer.Stop();
+		ThemePlayer?.Stop();
 	}
 
 	/// <summary>

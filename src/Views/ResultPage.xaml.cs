@@ -18,16 +18,16 @@ public partial class ResultPage : ContentPage
 
     private void ResultPage_Sleep(object sender, EventArgs e)
     {
-        WinPlayer.Stop();
-        LosePlayer.Stop();
+        WinPlayer?.Stop();
+        LosePlayer?.Stop();
     }
 
     protected override void OnDisappearing()
     {
         base.OnDisappearing();
 
-        WinPlayer.Stop();
-        LosePlayer.Stop();
+        WinPlayer?.Stop();
+        LosePlayer?.Stop();
     }
 
     protected async override void OnAppearing()
@@ -36,8 +36,11 @@ public partial class ResultPage : ContentPage
 
         BackImg.Source = NavigationVM.Background;
         // New players are created on each appearance, so the fields always hold the players from
-        // the latest visit; Stop in Sleep or OnDisappearing assumes OnAppearing has already
-        // assigned them.
+        // the latest visit; the last visit's are released first. Sleep or OnDisappearing may come
+        // before OnAppearing has assigned them.
+        WinPlayer?.Dispose();
+        LosePlayer?.Dispose();
+        WinPlayer = LosePlayer = null;
         WinPlayer = AudioManager.Current.CreatePlayer(await FileSystem.OpenAppPackageFileAsync("win.mp3"));
         LosePlayer = AudioManager.Current.CreatePlayer(await FileSystem.OpenAppPackageFileAsync("lose.mp3"));
 

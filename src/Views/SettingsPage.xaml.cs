@@ -35,13 +35,12 @@ public partial class SettingsPage : ContentPage
     private async void ResetScore_Clicked(object sender, EventArgs e)
     {
 
-        // The action sheet returns the pressed button's text, so nothing is cleared unless "OK"
-        // was chosen.
-        if (await Application.Current.MainPage.DisplayActionSheet("Confirmation", "Cancel", "OK", "Would you like to reset you score?") == "OK")
+        // Nothing is cleared unless "OK" was chosen.
+        if (await Application.Current.MainPage.DisplayAlert("Confirmation", "Would you like to reset you score?", "OK", "Cancel"))
         {
-            // Preferences.Clear removes every stored key, not only the score, so the Sounds,
-            // Vibration and BackgroundNumber choices also fall back to their defaults.
-            Preferences.Default.Clear();
+            // Only the score goes back to its default; the other settings and the privacy
+            // acceptance stay.
+            Preferences.Default.Remove("Balance");
         }
     }
 

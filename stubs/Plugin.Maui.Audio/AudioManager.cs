@@ -1,10 +1,10 @@
 // Stand-in for Plugin.Maui.Audio: a player for a sound file stands for the phone's speaker and
-// reports to the phone stand-in which file plays or stops.
+// reports to the phone stand-in which file plays or stops; disposing it closes its stream.
 using Phone;
 
 namespace Plugin.Maui.Audio;
 
-public interface IAudioPlayer
+public interface IAudioPlayer : IDisposable
 {
     void Play();
     void Stop();
@@ -14,11 +14,11 @@ public class AudioManager
 {
     public static AudioManager Current { get; } = new AudioManager();
 
-    public IAudioPlayer CreatePlayer(Stream audioStream) =>
-        new SpeakerPlayer(Path.GetFileName((audioStream as FileStream)?.Name) ?? "a sound stream");
+    public IAudioPlayer CreatePlayer(Stream audioStream) => new SpeakerPlayer(audioStream);
 
-    sealed class SpeakerPlayer(string sound) : IAudioPlayer
+    sealed class SpeakerPlayer(Stream audioStream) : IAudioPlayer
     {
+        readonly string sound = Path.GetFileName((audioStream as FileStream)?.Name) ?? "a sound stream";
         bool IsPlaying;
 
         public void Play()
@@ -33,6 +33,12 @@ public class AudioManager
                 return;
             IsPlaying = false;
             Handset.Report($"sound stops {sound}");
+        }
+
+        public void Dispose()
+        {
+            Stop();
+            audioStream.Dispose();
         }
     }
 }

@@ -26,7 +26,19 @@ public class BannerTests
         using var service = new BannerServer(FreePort(), null);
         Start(service.WelcomeScreen);
         WaitForTheBanner();
-        Assert.IsType<StreamImageSource>(PhoneApp.Find<ImageButton>("BannerImage").Source);
+        var image = Assert.IsType<StreamImageSource>(PhoneApp.Find<ImageButton>("BannerImage").Source);
+        // The image may be loaded again, as when its view is drawn anew; each load reads and
+        // disposes its stream, and each gets the whole image.
+        long Load()
+        {
+            using var stream = image.Stream(CancellationToken.None).Result;
+            using var bytes = new MemoryStream();
+            stream.CopyTo(bytes);
+            return bytes.Length;
+        }
+        var first = Load();
+        Assert.True(first > 0);
+        Assert.Equal(first, Load());
         Assert.False(PhoneApp.Find<VisualElement>("StartGrid").IsVisible);
         Assert.False(PhoneApp.Find<VisualElement>("BackgroundImage").IsVisible);
     }

@@ -98,15 +98,19 @@ public class Game1Tests
     }
 
     [Fact]
-    public void ABetAboveTheBalance_AsksToReset_AndChargesNothing()
+    public void TheWholeBalance_CanBeBet_AndABetAboveTheBalance_AsksToReset_AndChargesNothing()
     {
-        Open("Game1", ("Balance", 50));
+        Open("Game1", ("Balance", 100));
+        PhoneApp.Tap("Gem1");
+        Assert.Equal(("0", 0), (Text("BalanceValue"), Stored("Balance", 3000)));
+        WaitUntil(() => Source("Gem5") != null);
+        PhoneApp.Tap("Restart");
         PhoneApp.Tap("Gem1");
         Assert.Equal("Low balance", Handset.Alert.Title);
         Handset.Answer("No");
         Assert.Equal("Game1Page", Shown);
         Assert.Null(Source("Gem1"));
-        Assert.Equal(50, Stored("Balance", 0));
+        Assert.Equal(0, Stored("Balance", 3000));
         PhoneApp.Tap("Go");
         Handset.Answer("Yes");
         WaitFor("SettingsPage");

@@ -38,6 +38,7 @@ public class Game2Tests
         Open("Game2");
         PhoneApp.Tap("Wheel");
         Assert.Equal(("2900", "0"), (Text("BalanceValue"), Text("SpinNumber")));
+        Assert.False(Enabled("Minus") || Enabled("Plus"));
         WaitFor("ResultPage");
     }
 
@@ -61,12 +62,16 @@ public class Game2Tests
     }
 
     [Fact]
-    public void ABetAboveTheBalance_AsksToReset_AndDoesNotSpin()
+    public void ABetAboveTheBalance_AsksToReset_AndDoesNotSpin_FromGoOrTheWheel()
     {
         Open("Game2", ("Balance", 50));
         PhoneApp.Tap("Go");
         Handset.Answer("No");
         Assert.True(Enabled("Plus"));
+        Assert.Equal(("50", "1"), (Text("BalanceValue"), Text("SpinNumber")));
+        PhoneApp.Tap("Wheel");
+        Assert.Equal("Low balance", Handset.Alert?.Title);
+        Handset.Answer("No");
         Assert.Equal(("50", "1"), (Text("BalanceValue"), Text("SpinNumber")));
         PhoneApp.Tap("Go");
         Handset.Answer("Yes");

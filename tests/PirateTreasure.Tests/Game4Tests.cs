@@ -34,7 +34,7 @@ public class Game4Tests
     [Fact]
     public void NoRound_HasAllCoinsAtX1OrAllAtX0()
     {
-        Start();
+        Start(NoService, ("Balance", 20000));
         var game = new Game4VM();
         for (var i = 0; i < 200; i++)
         {

@@ -52,9 +52,9 @@ public class SettingsTests
     }
 
     [Fact]
-    public void ResetScore_AsksFirst_AndOkClearsEveryStoredValue()
+    public void ResetScore_AsksFirst_AndOkResetsTheBalanceAlone()
     {
-        OpenSettings(("Balance", 500), ("MenuState", 3));
+        OpenSettings(("Balance", 500), ("MenuState", 3), ("Vibration", false));
         PhoneApp.Tap("ResetScore");
         Assert.Equal("Confirmation", Handset.Alert.Title);
         Handset.Answer("Cancel");
@@ -62,9 +62,9 @@ public class SettingsTests
 
         PhoneApp.Tap("ResetScore");
         Handset.Answer("OK");
-        Assert.Equal((3000, 0), (ScoreVM.Balance, Stored("MenuState", 0)));
+        Assert.Equal((3000, 3, false), (ScoreVM.Balance, Stored("MenuState", 0), Stored("Vibration", true)));
         Restart();
-        WaitFor("PrivacyPage");
+        WaitFor("MenuPage");
     }
 
     [Fact]
