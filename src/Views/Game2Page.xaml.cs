@@ -74,16 +74,15 @@ public partial class Game2Page : ContentPage
         if (VM.SpinCounter == 0)
             return; 
 
-        // Starting play sets the counter to bet / 100, so it comes before the counter is lowered.
+        IsRotating = true;   
+        VM.SpinCounter--;
+        SpinNumber.Text = VM.SpinNumber;
+
         if (!VM.PlayInProgress)
         {
             VM.PlayInProgress = true;
             BalanceValue.Text = ScoreVM.Balance.ToString();
         }
-
-        IsRotating = true;   
-        VM.SpinCounter--;
-        SpinNumber.Text = VM.SpinNumber;
 
         _ = VM.CurrentPrize;
         _ = VM.CurrentPrize;
